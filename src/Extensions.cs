@@ -20,7 +20,7 @@ public static class Extensions
     {
         // For example, 6 bytes give 3 chars.
         char[] chars = new char[bytes.Length / sizeof(char)];
-        System.Buffer.BlockCopy(bytes, 0, chars, 0, bytes.Length);
+        System.Buffer.BlockCopy(bytes, 0, chars, 0, chars.Length * sizeof(char));
         return new string(chars);
     }
 }

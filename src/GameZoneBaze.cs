@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Common;
 
 /// <summary>
 /// Base class for all game zones where everything is happening

@@ -270,7 +270,7 @@ public class GuiMainMenu : MonoBehaviour
         // achievement buttons switch.
         if(Achievements.IsUserLogged() == false) {	
             if(Achievements.IsUserLogged() == false) {
-                if(PlayerPrefs.GetInt("SocialLoginEnabled", 0) == 1 || Achievements.GetServiceType() != Achievements.SocialServiceType.NO_SERVICE) {
+                if(PlayerPrefs.GetInt("SocialLoginEnabled", 0) == 1 || Achievements.GetServiceType() != E_ServiceType.NO_SERVICE) {
                      try
                     {
                         Achievements.LogUser(delegate(bool logged)

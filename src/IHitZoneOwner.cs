@@ -1,0 +1,5 @@
+public interface IHitZoneOwner
+{
+	void OnProjectileHit(Projectile inProjectile, HitZone inHitZone);
+	void OnReceiveRangeDamage(float inDamage, HitZone inHitZone);
+}

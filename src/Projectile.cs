@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Projectile : MonoBehaviour
+{
+	public float Damage;
+}
