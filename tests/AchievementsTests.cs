@@ -23,17 +23,14 @@ public class AchievementsTests
 		return a.state + ":" + a.completedSteps;
 	}
 
+	// the menu's login swapping Login for Achievements is in MenuTests
 	[Fact]
-	public void MenuLoginSignsInSwapsLoginForAchievementsAndUploadsCompletedOnes()
+	public void AfterTheMenuLoginGameUploadsTheLocallyCompletedAchievements()
 	{
 		PlayerPrefs.SetInt("GCAchievement0", 1);
 		MenuScene.Start();
-		Assert.False(Achievements.IsUserLogged());
-		Assert.Contains("GoogleLogin_Button", MenuScene.Shown());
-
 		MenuScene.Tap("GoogleLogin_Button");
 		Assert.True(Achievements.IsUserLogged());
-		Assert.Contains("03Social_Layout: SocialAchiev_Button\n", MenuScene.Shown().Replace("\r", ""));
 		Engine.RunFor(0.5f);
 		Assert.Equal("0:0", Server(Unlock1));
 
