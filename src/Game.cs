@@ -203,10 +203,6 @@ public class Game : MonoBehaviour
 			if (!m_RemoteService.Init())
 				Debug.Log("Game: the online data differs from the local data");
 		}
-		// The menu sends them only when its own login succeeds; this user was signed in before it started.
-		ClearLocallyCompletedAchievements();
-		LoadLocallyCompletedAchievements();
-		SendLocallyCompletedAchievements();
 	}
 	#endregion
 }

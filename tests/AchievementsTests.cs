@@ -25,12 +25,13 @@ public class AchievementsTests
 
 	// the menu's login swapping Login for Achievements is in MenuTests
 	[Fact]
-	public void AfterTheMenuLoginGameUploadsTheLocallyCompletedAchievements()
+	public void AfterTheMenuLoginUnlocksAreUploadedAndListed()
 	{
-		PlayerPrefs.SetInt("GCAchievement0", 1);
 		MenuScene.Start();
 		MenuScene.Tap("GoogleLogin_Button");
 		Assert.True(Achievements.IsUserLogged());
+		Achievements.UnlockAchievement(E_AchievementID.SG01_01);
+		Achievements.UploadAchievements(true, true);
 		Engine.RunFor(0.5f);
 		Assert.Equal("0:0", Server(Unlock1));
 

@@ -54,7 +54,9 @@ public class StorageTests
 		PlayerPreferences.SetInt("EOD", 2);
 		IRemoteService service = RemoteServiceAbstractfactory.GetService();
 		service.Connect();
-		Assert.True(PlayGameServices.isSignedIn() && service.IsReady());
+		Assert.True(PlayGameServices.isSignedIn() && !service.IsReady());
+		Engine.Frame();
+		Assert.True(service.IsReady());
 		Assert.Equal("", StoreToGooglePlayServant.RetrievedSnapshot);
 
 		PlayerPreferences.Save();
@@ -62,6 +64,7 @@ public class StorageTests
 		Assert.NotEqual("", CloudDataReslover.GetVersion(record));
 		IRemoteService other = RemoteServiceAbstractfactory.GetService();
 		other.Connect();
+		Engine.Frame();
 		Assert.Equal(record, StoreToGooglePlayServant.RetrievedSnapshot);
 		Assert.True(other.Init());
 		Assert.False(other.NeedInit());
@@ -78,6 +81,7 @@ public class StorageTests
 		PlayerPrefs.SetString("GamepadName0", "");
 		PlayerPrefs.SetInt("NotAGameKey", 5);
 		new GameObject("Game", typeof(Game));
+		Engine.Frame();
 
 		Assert.True(Achievements.IsUserLogged());
 		Assert.False(PlayerPreferences.IsStoredLocally());
@@ -122,6 +126,7 @@ public class StorageTests
 		new GooglePlayCloudData().MergeByUserChoice(false);
 		IRemoteService service = RemoteServiceAbstractfactory.GetService();
 		service.Connect();
+		Engine.Frame();
 		Assert.Equal(PlayerPrefs.GetString(Key), StoreToGooglePlayServant.RetrievedSnapshot);
 		Assert.Equal(1, PlayerPreferences.GetInt("EOD"));
 		Assert.True(service.Init());

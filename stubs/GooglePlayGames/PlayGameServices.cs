@@ -1,7 +1,8 @@
 // Stand-in for the Google Play Games plugin's PlayGameServices (not the plugin's code): the signed-in user, the
-// server's achievements (read from GooglePlayGames/GooglePlayAchievements.txt beside the program, or from the file that the
-// setting GPG_ACHIEVEMENTS_FILE names) to which unlocks and increments are applied, and saved game snapshots by
-// name. Requests are answered through GPGManager's events. Host side (not plugin API): Reset, RequestsFail.
+// server's achievements (read from GooglePlayGames/GooglePlayAchievements.txt beside the program, or from the file
+// that the setting GPG_ACHIEVEMENTS_FILE names) to which unlocks and increments are applied, and saved game
+// snapshots by name. Requests take effect at once and are answered through GPGManager's events on the next frame.
+// Host side (not plugin API): Reset, RequestsFail.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,11 +19,12 @@ public static class PlayGameServices
 	// host side: achievement requests fail, as without a network
 	public static bool RequestsFail;
 
-	// host side: signed out, no snapshots, the achievements read again from the data file
+	// host side: signed out, no answers pending, no snapshots, the achievements read again from the data file
 	public static void Reset()
 	{
 		s_SignedIn = false;
 		RequestsFail = false;
+		GPGManager.Clear();
 		s_Snapshots.Clear();
 		s_Achievements = null;
 	}
