@@ -52,6 +52,9 @@ public static class MenuScene
 		Pivot("MainMore", Layout("01Buttons_Layout", bonuses));
 		Pivot("MainMoreButtons", bonusPages);
 		Pivot("MainHelp", Layout("01Buttons_Layout", "Back_Button"));
+		// the help screens of a Shield and of a Fire TV (UNITY_DEVICE_MODEL)
+		Pivot("ShieldHelp_Pivot", Layout("ShieldHelp_Layout", "Back_Button"));
+		Pivot("MainHelpAmazonFireController", Layout("01Buttons_Layout", "Back_Button"));
 		GameObject moga = Layout("MogaHelp_Layout", "Back_Button", "MogaPro", "MogaPocket");
 		moga.transform.Find("MogaPro").GetComponent<GUIBase_Widget>().m_VisibleOnLayoutShow = false;
 		moga.transform.Find("MogaPocket").GetComponent<GUIBase_Widget>().m_VisibleOnLayoutShow = false;

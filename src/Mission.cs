@@ -51,11 +51,11 @@ public class Mission : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes an agent out of the level: it deactivates itself and leaves the scene until spawned again.
+	/// Takes an agent out of the level: it deactivates itself (if it has a Deactivate) and leaves the scene until spawned again.
 	/// </summary>
 	public void ReturnAgent(GameObject agent)
 	{
-		agent.SendMessage("Deactivate");
+		agent.SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
 		agent.SetActive(false);
 	}
 }

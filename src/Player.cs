@@ -59,7 +59,7 @@ public class Player : MonoBehaviour
 			move.Force = 0;
 		}
 		Owner.Transform.rotation = Quaternion.Euler(0, Owner.Transform.eulerAngles.y + m_States.View.Yaw, 0);
-		m_Pitch = Mathf.Clamp(m_Pitch - m_States.View.Pitch, -80, 80);
+		m_Pitch = Mathf.Clamp(m_Pitch + m_States.View.Pitch, -80, 80);
 		m_States.View.ZeroInput();
 	}
 

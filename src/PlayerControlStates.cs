@@ -20,7 +20,7 @@ public class PlayerControlStates
 	public class ViewState
 	{
 		public bool Enabled = true;
-		// degrees to turn this frame
+		// degrees to turn this frame, right and down positive (as the Xperia pad and the inverted ViewUp axis give them)
 		public float Yaw, Pitch;
 
 		public void SetNewRotation(float yaw, float pitch)

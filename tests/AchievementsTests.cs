@@ -23,9 +23,9 @@ public class AchievementsTests
 		return a.state + ":" + a.completedSteps;
 	}
 
-	// the menu's login swapping Login for Achievements is in MenuTests
+	// the menu's login swapping Login for Achievements and listing them is in MenuTests
 	[Fact]
-	public void AfterTheMenuLoginUnlocksAreUploadedAndListed()
+	public void AfterTheMenuLoginUnlocksAreUploaded()
 	{
 		MenuScene.Start();
 		MenuScene.Tap("GoogleLogin_Button");
@@ -34,11 +34,6 @@ public class AchievementsTests
 		Achievements.UploadAchievements(true, true);
 		Engine.RunFor(0.5f);
 		Assert.Equal("0:0", Server(Unlock1));
-
-		MenuScene.Tap("SocialAchiev_Button");
-		Engine.RunFor(0.3f);
-		Assert.Contains("  " + Unlock1 + " unlocked", Engine.Log);
-		Assert.Contains("  " + Steps20 + " locked 0/20", Engine.Log);
 	}
 
 	[Fact]
@@ -59,16 +54,15 @@ public class AchievementsTests
 	}
 
 	[Fact]
-	public void SyncUnlocksAndIncrementsByWholeStepsLeavingShortStepsForLater()
+	public void SyncIncrementsByWholeStepsLeavingShortStepsForLater()
 	{
 		StoreToGooglePlayServant.reconnectApiClient();
 		Achievements.Init();
-		Achievements.UnlockAchievement(E_AchievementID.SG01_01);
 		Achievements.SetAchievementProgress(E_AchievementID.SG01_Collectibles, 0.47f);
 		Achievements.SetAchievementProgress(E_AchievementID.SG01_11, 0.05f);
 		Achievements.UploadAchievements(true, false);
 		Engine.RunFor(0.5f);
-		Assert.Equal(new[] { "0:0", "1:9", "1:0" }, new[] { Server(Unlock1), Server(Steps20), Server(Steps10) });
+		Assert.Equal(new[] { "1:9", "1:0" }, new[] { Server(Steps20), Server(Steps10) });
 
 		Achievements.SetAchievementProgress(E_AchievementID.SG01_11, 0.25f);
 		Achievements.UploadAchievements(true, false);

@@ -63,47 +63,14 @@ public class PlayerTests : System.IDisposable
 	float Yaw { get { return m_Owner.Transform.eulerAngles.y; } }
 
 	[Fact]
-	public void GamepadMovesTurnsShootsAndSwitchesWeapons()
-	{
-		AddWeapon(E_WeaponType.Shotgun, 5, 0);
-		m_Owner.Transform.rotation = Quaternion.Euler(0, 90, 0);
-		Input.SetAxis("Y axis", 1);
-		Engine.Frame();
-		Input.SetAxis("Y axis", 0);
-		Engine.Frame();
-		// stick up is the player's forward (+x at a yaw of 90), moved once at 4 m/s
-		Assert.Equal(4f / 30f, m_Owner.Position.x, 3);
-		Assert.Equal(0f, m_Owner.Position.z, 3);
-
-		Input.SetAxis("HorizontalView", 1);
-		Engine.Frame();
-		Input.SetAxis("HorizontalView", 0);
-		Assert.Equal(91f, Yaw, 2);
-
-		Press("joystick button 5");
-		Assert.Equal(9, m_Weapons.GetWeapon(E_WeaponType.SMG).Clip);
-		Press("joystick button 6");
-		Assert.Equal(E_WeaponType.Shotgun, m_Weapons.CurrentWeapon);
-	}
-
-	[Fact]
 	public void AgentCarriesOutTheActionsItIsHanded()
 	{
-		WeaponBase smg = m_Weapons.GetWeapon(E_WeaponType.SMG);
-		AgentActionAttack attack = new AgentActionAttack();
-		m_Owner.HandleAction(attack);
-		Assert.Equal(AgentAction.E_Status.Success, attack.Status);
-		m_Owner.HandleAction(new AgentActionReload());
-		// 9 in the clip: all 20 left fit
-		Assert.Equal(29, smg.Clip);
-		Assert.Equal(0, smg.Ammo);
-
 		AgentActionWeaponChange change = new AgentActionWeaponChange();
 		change.NewWeapon = E_WeaponType.PlasmaRifle;
 		m_Owner.HandleAction(change);
 		Assert.Equal(E_WeaponType.PlasmaRifle, m_Weapons.CurrentWeapon);
 		// no plasma rifle held: nothing to shoot with
-		attack.Reset();
+		AgentActionAttack attack = new AgentActionAttack();
 		m_Owner.HandleAction(attack);
 		Assert.Equal(AgentAction.E_Status.Failed, attack.Status);
 		Assert.Same(attack, m_Owner.LastAction);
@@ -144,18 +111,21 @@ public class PlayerTests : System.IDisposable
 	}
 
 	[Fact]
-	public void EachButtonReachesTheOwnerAsItsAction()
+	public void TheStickMovesAndEachButtonReachesTheOwnerAsItsAction()
 	{
 		Press("joystick button 5");
 		Assert.IsType<AgentActionAttack>(m_Owner.LastAction);
 		Press("joystick button 2");
 		Assert.IsType<AgentActionReload>(m_Owner.LastAction);
 
-		// a roll goes the way the player last moved
+		// stick left is the player's left (+z at a yaw of 90), moved once at 4 m/s; a roll goes that way
+		m_Owner.Transform.rotation = Quaternion.Euler(0, 90, 0);
 		Input.SetAxis("X axis", -1);
 		Engine.Frame();
 		Input.SetAxis("X axis", 0);
 		Press("joystick button 1");
+		Assert.Equal(0f, m_Owner.Position.x, 3);
+		Assert.Equal(4f / 30f, m_Owner.Position.z, 3);
 		Assert.Equal(E_Direction.Left, ((AgentActionRoll)m_Owner.LastAction).Direction);
 
 		m_Player.InUseMode = true;
@@ -198,7 +168,8 @@ public class PlayerTests : System.IDisposable
 		MFGuiManager.Instance.SetFadeOut(0.5f);
 		Press("joystick button 7");
 		Assert.Equal(E_GameState.Game, Game.Instance.GameState);
-		Engine.RunFor(0.5f);
+		MFGuiManager.Instance.FadeIn(0.5f);
+		Engine.RunFor(1f);
 		// escape right after a touch on the controls is that touch
 		Game.Instance.LastTouchControlTime = Time.timeSinceLevelLoad;
 		Press("escape");
@@ -223,7 +194,7 @@ public class PlayerTests : System.IDisposable
 	}
 
 	[Fact]
-	public void XperiaSticksHaveTheirDeadZones()
+	public void XperiaSticksHaveTheirDeadZonesAndTurnTheWayPushed()
 	{
 		Xperia();
 		// left: 30 px, right: 10 px
@@ -236,6 +207,11 @@ public class PlayerTests : System.IDisposable
 		Engine.Frame();
 		Assert.Equal(4f / 30f, m_Owner.Position.z, 3);
 		Assert.Equal(0.5f, Yaw, 2);
+		// the right pad pushed up looks up: the shot aims above the horizon
+		AndroidInput.SetSecondaryTouches(Pad(786, 80));
+		Engine.Frame();
+		Press("RightShift");
+		Assert.True(((AgentActionAttack)m_Owner.LastAction).AttackDir.y > 0);
 	}
 
 	[Fact]

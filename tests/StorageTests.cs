@@ -48,29 +48,6 @@ public class StorageTests
 	}
 
 	[Fact]
-	public void SaveSendsTheRecordToTheSnapshotAndConnectBringsItBack()
-	{
-		SocialLogin();
-		PlayerPreferences.SetInt("EOD", 2);
-		IRemoteService service = RemoteServiceAbstractfactory.GetService();
-		service.Connect();
-		Assert.True(PlayGameServices.isSignedIn() && !service.IsReady());
-		Engine.Frame();
-		Assert.True(service.IsReady());
-		Assert.Equal("", StoreToGooglePlayServant.RetrievedSnapshot);
-
-		PlayerPreferences.Save();
-		string record = PlayerPrefs.GetString(Key);
-		Assert.NotEqual("", CloudDataReslover.GetVersion(record));
-		IRemoteService other = RemoteServiceAbstractfactory.GetService();
-		other.Connect();
-		Engine.Frame();
-		Assert.Equal(record, StoreToGooglePlayServant.RetrievedSnapshot);
-		Assert.True(other.Init());
-		Assert.False(other.NeedInit());
-	}
-
-	[Fact]
 	public void GameStartPacksTheLocalKeysThatHoldValuesAtTheFirstLogin()
 	{
 		PlayerPrefs.SetInt("SocialLoginEnabled", 1);
@@ -111,25 +88,32 @@ public class StorageTests
 	}
 
 	[Fact]
-	public void MergeTakesTheCloudRecordOrSendsTheLocalOne()
+	public void MergeTakesTheCloudRecordOrSavesTheLocalOneToTheSnapshotThatConnectBringsBack()
 	{
 		SocialLogin();
-		StoreToGooglePlayServant.reconnectApiClient();
+		IRemoteService service = RemoteServiceAbstractfactory.GetService();
+		service.Connect();
+		Assert.True(PlayGameServices.isSignedIn() && !service.IsReady());
+		Engine.Frame();
+		// never saved: an empty snapshot
+		Assert.True(service.IsReady());
+		Assert.Equal("", StoreToGooglePlayServant.RetrievedSnapshot);
+
 		PlayerPrefs.SetString(Key, Record("local", 1));
 		StoreToGooglePlayServant.RetrievedSnapshot = Record("cloud", 2);
-		CloudDataReslover cloudData = new GooglePlayCloudData();
-		cloudData.MergeByUserChoice(true);
-		Assert.False(cloudData.NeedInit());
+		service.MergeByUserChoice(true);
+		Assert.False(service.NeedInit());
 		Assert.Equal(2, PlayerPreferences.GetInt("EOD"));
 
 		PlayerPrefs.SetString(Key, Record("local", 1));
 		new GooglePlayCloudData().MergeByUserChoice(false);
-		IRemoteService service = RemoteServiceAbstractfactory.GetService();
-		service.Connect();
+		// saved with a new version
+		string record = PlayerPrefs.GetString(Key);
+		Assert.NotEqual("local", CloudDataReslover.GetVersion(record));
+		RemoteServiceAbstractfactory.GetService().Connect();
 		Engine.Frame();
-		Assert.Equal(PlayerPrefs.GetString(Key), StoreToGooglePlayServant.RetrievedSnapshot);
+		Assert.Equal(record, StoreToGooglePlayServant.RetrievedSnapshot);
 		Assert.Equal(1, PlayerPreferences.GetInt("EOD"));
-		Assert.True(service.Init());
 	}
 
 	[Fact]

@@ -107,7 +107,7 @@ public class ZoneTests
 	}
 
 	[Fact]
-	public void EnemiesInRangeAndTheNearestSkipTheDead()
+	public void EnemiesInRangeAndTheNearestSkipTheDeadAndGoBackOnReset()
 	{
 		AgentHuman me = Human(0, 0, false), dead = Human(1, 0), first = Human(3, 0), second = Human(5, 0);
 		dead.BlackBoard.Health = 0;
@@ -119,6 +119,12 @@ public class ZoneTests
 		Assert.Same(first, m_Zone.GetNearestAliveEnemy(me, E_Direction.Right, 1));
 		Assert.Null(m_Zone.GetNearestAliveEnemy(me, E_Direction.Left, 3));
 		Assert.Same(second, m_Zone.GetNearestAliveEnemy(new Vector3(6, 0, 0), new Vector3(9, 0, 0), 2, me));
+
+		// the reset hands the humans back to the mission too, without a Deactivate of their own
+		new GameObject("mission").AddComponent<Mission>();
+		m_Zone.Reset();
+		Assert.False(first.gameObject.activeSelf);
+		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
