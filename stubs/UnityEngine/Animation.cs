@@ -180,12 +180,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		// fades are instant in the stand-in
-		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer)
-		{
-			Play(animation, mode);
-		}
-
 		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
 		{
 			return PlayQueued(animation, queue, mode);

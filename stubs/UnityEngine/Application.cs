@@ -9,7 +9,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		internal static string s_PersistentDataPath;
-		internal static int s_LoadedLevel;
 		internal static string s_LoadedLevelName = "";
 
 		// Engine.Reset's argument, else the setting UNITY_PERSISTENT_DATA_PATH, else ./PersistentData
@@ -23,7 +22,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static int loadedLevel { get { return s_LoadedLevel; } }
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
 
 		public static void LoadLevel(int index)

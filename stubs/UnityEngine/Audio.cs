@@ -29,7 +29,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		public List<AudioClip> OneShots = new List<AudioClip>();
 

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 
 		static void Write(string line)
 		{

@@ -56,7 +56,6 @@ namespace UnityEngine
 			Levels = new List<string>();
 			LevelLoaded = null;
 			QuitRequested = false;
-			Application.s_LoadedLevel = 0;
 			Application.s_LoadedLevelName = "";
 			Application.s_PersistentDataPath = persistentDataPath;
 			PlayerPrefs.Load();
@@ -303,7 +302,6 @@ namespace UnityEngine
 			foreach (GameObject go in s_Objects.ToArray())
 				if (go.transform.m_Parent == null && !go.m_DontDestroyOnLoad)
 					DestroyNow(go);
-			Application.s_LoadedLevel = index;
 			Application.s_LoadedLevelName = Levels[index];
 			Time.s_LevelStart = Time.s_Time;
 			if (LevelLoaded != null)
@@ -498,7 +496,7 @@ namespace UnityEngine
 			return dst;
 		}
 
-		// the engine's serialized fields: public or [SerializeField], not [NonSerialized], no delegates; the
+		// the engine's serialized fields: public, not [NonSerialized], no delegates; the
 		// stand-in's own component fields (enabled, clip, volume...) all but its bookkeeping
 		static void CopyFields(object src, object dst, Type type, Dictionary<object, object> map)
 		{
@@ -506,7 +504,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool engineField = t.Assembly == typeof(Object).Assembly;
-					if (!engineField && ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly))
+					if (!engineField && (!f.IsPublic || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly))
 						continue;
 					if (typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;

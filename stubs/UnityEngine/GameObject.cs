@@ -50,13 +50,6 @@ namespace UnityEngine
 			get { return !m_Destroyed && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
 		}
 
-		[Obsolete("use SetActive / activeInHierarchy")]
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (m_ActiveSelf == value)
@@ -67,22 +60,9 @@ namespace UnityEngine
 				Engine.ActiveChanged(this, !was);
 		}
 
-		[Obsolete("use SetActive")]
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform child in m_Transform)
-				child.gameObject.SetActiveRecursively(state);
-			SetActive(state);
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public T AddComponent<T>() where T : Component
@@ -92,10 +72,6 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null)
-						AddComponent(t);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
@@ -187,17 +163,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			Send(activeInHierarchy ? GetComponents<MonoBehaviour>() : new MonoBehaviour[0], "SendMessage ", methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		// SendMessage to this object and all its active children
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			Send(GetComponentsInChildren<MonoBehaviour>(), "BroadcastMessage ", methodName, value, options);
 		}
 
 		static void Send(MonoBehaviour[] receivers, string call, string methodName, object value, SendMessageOptions options)

@@ -19,9 +19,7 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
@@ -107,7 +105,6 @@ namespace UnityEngine
 
 		public static void SetAxis(string axis, float value) { s_Axes[axis] = value; }
 		public static void AddTouch(Touch t) { s_Touches.Add(t); }
-		public static void ClearTouches() { s_Touches.Clear(); }
 		public static void SetJoystickNames(params string[] names) { s_JoystickNames = names; }
 
 		internal static void Reset()
@@ -143,9 +140,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(KeyName(key)); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(KeyName(key)); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(KeyName(key)); }
-		public static bool GetButton(string buttonName) { return s_Held.Contains(buttonName); }
-		public static bool GetButtonDown(string buttonName) { return s_Down.Contains(buttonName); }
-		public static bool GetButtonUp(string buttonName) { return s_Up.Contains(buttonName); }
 		public static float GetAxis(string axisName)
 		{
 			float v;
@@ -159,8 +153,6 @@ namespace UnityEngine
 
 		public static string[] GetJoystickNames() { return (string[])s_JoystickNames.Clone(); }
 		public static Touch[] touches { get { return s_Touches.ToArray(); } }
-		public static int touchCount { get { return s_Touches.Count; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 	}
 
 	// the Xperia Play's secondary touch pad
@@ -170,7 +162,6 @@ namespace UnityEngine
 
 		public static bool secondaryTouchEnabled;
 		public static int secondaryTouchWidth = 966;
-		public static int secondaryTouchHeight = 360;
 
 		// for the next frame
 		public static void SetSecondaryTouches(params Touch[] touches) { s_Touches = touches; }
@@ -180,7 +171,6 @@ namespace UnityEngine
 			s_Touches = new Touch[0];
 			secondaryTouchEnabled = false;
 			secondaryTouchWidth = 966;
-			secondaryTouchHeight = 360;
 		}
 
 		public static int touchCountSecondary { get { return s_Touches.Length; } }

@@ -2,29 +2,9 @@
 // so every path runs straight from its start to its end and an agent walks straight to its destination.
 namespace UnityEngine
 {
-	public enum NavMeshPathStatus
-	{
-		PathComplete = 0,
-		PathPartial = 1,
-		PathInvalid = 2
-	}
-
 	public sealed class NavMeshPath
 	{
 		public Vector3[] corners = new Vector3[0];
-		public NavMeshPathStatus status = NavMeshPathStatus.PathInvalid;
-
-		public void ClearCorners()
-		{
-			corners = new Vector3[0];
-		}
-	}
-
-	public struct NavMeshHit
-	{
-		public Vector3 position;
-		public float distance;
-		public bool hit;
 	}
 
 	public static class NavMesh
@@ -32,17 +12,9 @@ namespace UnityEngine
 		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int passableMask, NavMeshPath path)
 		{
 			path.corners = new Vector3[] { sourcePosition, targetPosition };
-			path.status = NavMeshPathStatus.PathComplete;
 			return true;
 		}
 
-		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int allowedMask)
-		{
-			hit = new NavMeshHit();
-			hit.position = sourcePosition;
-			hit.hit = true;
-			return true;
-		}
 	}
 
 	public class NavMeshAgent : Behaviour
@@ -78,14 +50,6 @@ namespace UnityEngine
 
 		public void Stop() { m_Stopped = true; velocity = Vector3.zero; }
 		public void Resume() { m_Stopped = false; }
-		public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
-
-		public bool Warp(Vector3 newPosition)
-		{
-			transform.position = newPosition;
-			ResetPath();
-			return true;
-		}
 
 		// the engine moves agents every frame
 		void Update()

@@ -125,7 +125,6 @@ namespace UnityEngine
 		public float height = 2f;
 
 		public Vector3 velocity { get; private set; }
-		public bool isGrounded { get { return true; } }
 
 		internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f); } }
 
@@ -162,17 +161,5 @@ namespace UnityEngine
 			return hits.ToArray();
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			hitInfo = new RaycastHit();
-			bool found = false;
-			foreach (RaycastHit h in RaycastAll(ray, distance, layerMask))
-				if (!found || h.distance < hitInfo.distance)
-				{
-					hitInfo = h;
-					found = true;
-				}
-			return found;
-		}
 	}
 }

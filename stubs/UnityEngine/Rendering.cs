@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Color, Rect, Material, Renderer, MeshRenderer, Texture, RenderTexture and
+// Stand-in for the Unity engine's Color, Material, Renderer, MeshRenderer, Texture, RenderTexture and
 // Graphics (not the engine's code): nothing is drawn; materials hold their properties and Graphics.Blit copies
 // one render texture's content into another.
 using System;
@@ -27,46 +27,14 @@ namespace UnityEngine
 
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0); } }
-		public static Color red { get { return new Color(1, 0, 0); } }
-		public static Color green { get { return new Color(0, 1, 0); } }
 		public static Color blue { get { return new Color(0, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.921568632f, 0.0156862754f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		public static Color operator *(Color c, float f) { return new Color(c.r * f, c.g * f, c.b * f, c.a * f); }
 		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
 		public override bool Equals(object o) { return o is Color && this == (Color)o; }
 		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
-	}
-
-	public struct Rect
-	{
-		public float x;
-		public float y;
-		public float width;
-		public float height;
-
-		public Rect(float x, float y, float width, float height)
-		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
-
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-
-		public bool Contains(Vector2 p)
-		{
-			return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		}
-
 	}
 
 	public class Texture : Object
@@ -120,17 +88,12 @@ namespace UnityEngine
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
-		public bool HasProperty(string propertyName) { return m_Values.ContainsKey(propertyName); }
 		public void SetColor(string propertyName, Color color) { m_Values[propertyName] = color; }
 		public Color GetColor(string propertyName) { return Get<Color>(propertyName); }
 		public void SetFloat(string propertyName, float value) { m_Values[propertyName] = value; }
 		public float GetFloat(string propertyName) { return Get<float>(propertyName); }
 		public void SetVector(string propertyName, Vector4 vector) { m_Values[propertyName] = vector; }
-		public Vector4 GetVector(string propertyName) { return Get<Vector4>(propertyName); }
-		public void SetTexture(string propertyName, Texture texture) { m_Values[propertyName] = texture; }
-		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName); }
 
 		T Get<T>(string propertyName)
 		{

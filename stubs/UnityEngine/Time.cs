@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return s_DeltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)s_RealTime; } }
 		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelStart); } }
-		public static int frameCount { get { return s_FrameCount; } }
 
 		public static float timeScale
 		{
