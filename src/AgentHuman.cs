@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class AgentHuman : Agent
+public class AgentHuman : Agent, IHitZoneOwner
 {
 	public class AgentBlackBoard
 	{
@@ -85,7 +85,8 @@ public class AgentHuman : Agent
 
 	/// <summary>
 	/// Carries out an action with what the agent holds: a weapon change switches the current weapon, a reload fills the
-	/// clip from the ammo, an attack takes a shot from the clip. The others need nothing more here.
+	/// clip from the ammo, an attack shoots from the chest along its direction, a teleport moves and turns the agent, an
+	/// injury takes its damage from the health and a death all of it. The others need animation and AI that are not here.
 	/// </summary>
 	public void HandleAction(AgentAction action)
 	{
@@ -94,16 +95,38 @@ public class AgentHuman : Agent
 		switch (action.Type)
 		{
 		case AgentActionFactory.E_Type.WeaponChange:
-			WeaponComponent.CurrentWeapon = (action as AgentActionWeaponChange).NewWeapon;
+			done = WeaponComponent;
+			if (done)
+				WeaponComponent.CurrentWeapon = (action as AgentActionWeaponChange).NewWeapon;
 			break;
 		case AgentActionFactory.E_Type.Reload:
 			done = weapon && weapon.Reload();
 			break;
 		case AgentActionFactory.E_Type.Attack:
-			done = weapon && weapon.Fire();
+			done = weapon && weapon.Fire(new Ray(ChestPosition, (action as AgentActionAttack).AttackDir), GameObject);
+			break;
+		case AgentActionFactory.E_Type.Teleport:
+			Transform.position = (action as AgentActionTeleport).Destination;
+			Transform.rotation = (action as AgentActionTeleport).Rotation;
+			break;
+		case AgentActionFactory.E_Type.Injury:
+			BlackBoard.Health -= (action as AgentActionInjury).Damage;
+			break;
+		case AgentActionFactory.E_Type.Death:
+			BlackBoard.Health = 0;
 			break;
 		}
 		action.Status = done ? AgentAction.E_Status.Success : AgentAction.E_Status.Failed;
 		LastAction = action;
+	}
+
+	public void OnProjectileHit(Projectile inProjectile, HitZone inHitZone)
+	{
+		BlackBoard.Health -= inProjectile.Damage * inHitZone.DamageModifier;
+	}
+
+	public void OnReceiveRangeDamage(float inDamage, HitZone inHitZone)
+	{
+		BlackBoard.Health -= inDamage * inHitZone.DamageModifier;
 	}
 }

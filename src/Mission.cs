@@ -20,6 +20,14 @@ public class Mission : MonoBehaviour
 		GameBlackboard.Instance = new GameBlackboard();
 	}
 
+	// The level's zones are switched on once its objects have all started (some register with their zone in Start).
+	IEnumerator Start()
+	{
+		yield return null;
+		foreach (GameZone zone in FindObjectsOfType(typeof(GameZone)))
+			zone.Enable();
+	}
+
 	void OnDestroy()
 	{
 		Instance = null;

@@ -86,22 +86,25 @@ public class EventsTests
 		send.OnGameEvents.Add(On("go", T));
 		send.GameEvents.Add(Send("now", 0));
 		send.GameEvents.Add(Send("later", 1));
-		Engine.Frame();
 
+		// the zone switched on as the level starts tests: only the event not in its state is sent
+		Events.SetState("go", T);
+		Events.SetState("later", T);
+		Engine.RunFrames(2);
+		Assert.Equal(T, Events.GetState("now"));
+		Events.SetState("later", F);
+		Engine.RunFor(1.1f);
+		Assert.Equal(F, Events.GetState("later"));
+
+		// a watched change tests again
+		Events.SetState("go", F);
+		Events.SetState("now", F);
 		Events.SetState("go", T);
 		Assert.Equal(T, Events.GetState("now"));
 		Engine.RunFor(0.9f);
 		Assert.Equal(F, Events.GetState("later"));
 		Engine.RunFor(0.2f);
 		Assert.Equal(T, Events.GetState("later"));
-
-		// the zone's Enable tests again: only the event not in its state is sent
-		Events.SetState("now", F);
-		m_Zone.Enable();
-		Events.SetState("later", F);
-		Engine.RunFor(1.1f);
-		Assert.Equal(T, Events.GetState("now"));
-		Assert.Equal(F, Events.GetState("later"));
 	}
 
 	// the game with the gamepad's menu buttons, the HUD, the FinalDialog pivot > layout > the two buttons and the

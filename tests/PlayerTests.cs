@@ -75,11 +75,26 @@ public class PlayerTests : System.IDisposable
 		Assert.Equal(AgentAction.E_Status.Failed, attack.Status);
 		Assert.Same(attack, m_Owner.LastAction);
 
+		// without weapons there is nothing to change to
+		new GameObject("Bare").AddComponent<AgentHuman>().HandleAction(change);
+		Assert.Equal(AgentAction.E_Status.Failed, change.Status);
+
 		AgentActionTeleport teleport = new AgentActionTeleport();
 		teleport.Destination = new Vector3(1, 2, 3);
+		teleport.Rotation = Quaternion.Euler(0, 90, 0);
+		m_Owner.HandleAction(teleport);
+		Assert.Equal(new Vector3(1, 2, 3), m_Owner.Position);
+		Assert.Equal(90f, Yaw, 3);
 		teleport.Reset();
 		Assert.Equal(AgentActionFactory.E_Type.Teleport, teleport.Type);
 		Assert.Equal(new Vector3(1, 2, 3), teleport.Destination);
+
+		AgentActionInjury injury = new AgentActionInjury();
+		injury.Damage = 30;
+		m_Owner.HandleAction(injury);
+		Assert.Equal(70f, m_Owner.BlackBoard.Health);
+		m_Owner.HandleAction(new AgentActionDeath());
+		Assert.False(m_Owner.IsAlive);
 	}
 
 	[Fact]

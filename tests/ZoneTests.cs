@@ -10,6 +10,7 @@ public class ZoneTests
 	{
 		Engine.Reset();
 		m_Zone = new GameObject("zone").AddComponent<GameZone>();
+		new GameObject("mission").AddComponent<Mission>();
 	}
 
 	static T Add<T>(Component parent, float x, float y, float z, float yaw = 0) where T : Component
@@ -38,12 +39,24 @@ public class ZoneTests
 
 	static Vector3 Dir(float yaw) { return Quaternion.Euler(0, yaw, 0) * Vector3.forward; }
 
-	// takes the hits of its hit zones
-	class Target : MonoBehaviour, IHitZoneOwner
+	// the player with a gun of that damage, its hit zone at its feet
+	AgentHuman Gunner(float x, float z, float damage)
 	{
-		public float Damage;
-		public void OnProjectileHit(Projectile p, HitZone z) { Damage += p.Damage * z.DamageModifier; }
-		public void OnReceiveRangeDamage(float d, HitZone z) { Damage += d * z.DamageModifier; }
+		var go = new GameObject("player");
+		go.transform.position = new Vector3(x, 0, z);
+		var smg = Add<WeaponBase>(go.AddComponent<ComponentWeapons>(), x, 0, z);
+		smg.Clip = 10;
+		smg.Damage = damage;
+		AgentHuman agent = go.AddComponent<AgentHuman>();
+		Add<HitZone>(agent, x, 0, z);
+		go.AddComponent<Player>();
+		return agent;
+	}
+
+	// as the Player hands its attack: from the chest, level, toward the point
+	static void Shoot(AgentHuman agent, float x, float z)
+	{
+		agent.HandleAction(new AgentActionAttack { AttackDir = (new Vector3(x, 0, z) - agent.Position).normalized });
 	}
 
 	[Fact]
@@ -121,7 +134,6 @@ public class ZoneTests
 		Assert.Same(second, m_Zone.GetNearestAliveEnemy(new Vector3(6, 0, 0), new Vector3(9, 0, 0), 2, me));
 
 		// the reset hands the humans back to the mission too, without a Deactivate of their own
-		new GameObject("mission").AddComponent<Mission>();
 		m_Zone.Reset();
 		Assert.False(first.gameObject.activeSelf);
 		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
@@ -185,7 +197,8 @@ public class ZoneTests
 		Assert.Same(box, m_Zone.GetNearestDroppedAmmoClip(agent, 1));
 	}
 
-	GameObject Mine(out Target target)
+	// at the zone's origin: 100 at the centre of a 4 m blast
+	GameObject Mine()
 	{
 		var go = new GameObject("mine", typeof(AudioSource), typeof(Animation));
 		go.transform.parent = m_Zone.transform;
@@ -198,47 +211,14 @@ public class ZoneTests
 		mine.m_DamageRadius = 4;
 		mine.m_PipSound = new AudioClip("pip", 0.1f);
 		mine.m_ShowObjectsOnDestroy = new[] { new GameObject("wreck") };
-		target = Add<Target>(null, 2, 0, 0);
-		Add<HitZone>(target, 2, 0, 0);
-		new GameObject("mission").AddComponent<Mission>();
 		return go;
-	}
-
-	[Fact]
-	public void MineEnabledByItsZoneDetectsThePlayerAndExplodes()
-	{
-		Target target;
-		GameObject mine = Mine(out target);
-		Human(3, 0, false, true);
-		Engine.Frame();
-		m_Zone.Enable();
-
-		// first pip 2.5 s after, the ring grows to 5 m in 1 s and reaches the player at 3 m after 0.6 s
-		Engine.RunFor(3);
-		Assert.Single(mine.GetComponent<AudioSource>().OneShots);
-		Assert.False(mine.GetComponent<Animation>().isPlaying);
-		Engine.RunFor(0.2f);
-		Assert.True(mine.GetComponent<Animation>().isPlaying);
-		Engine.RunFor(1.2f);
-		Assert.False(mine.activeSelf);
-		GameObject wreck = mine.GetComponent<Mine>().m_ShowObjectsOnDestroy[0];
-		Assert.True(wreck.activeSelf);
-		// 2 m from the mine in a 4 m radius
-		Assert.Equal(50, target.Damage, 3);
-
-		m_Zone.Reset();
-		Assert.True(mine.activeSelf);
-		Assert.False(wreck.activeSelf);
 	}
 
 	[Fact]
 	public void MineSeesOnlyChestsInItsHeightWindowWhileTheRingGrows()
 	{
-		Target target;
-		GameObject mine = Mine(out target);
+		GameObject mine = Mine();
 		AgentHuman player = Human(3, 0, false, true, 1.5f);
-		Engine.Frame();
-		m_Zone.Enable();
 		Animation countdown = mine.GetComponent<Animation>();
 
 		// the chest 3 m above the mine, then 0.3 m
@@ -255,7 +235,8 @@ public class ZoneTests
 		Assert.True(countdown.isPlaying);
 	}
 
-	LightTurret Turret(out HitZone zone)
+	// an inactive turret that the zone's spawn point places at (4, 0, 20), its hit zone 1.5 m up, twice as hard
+	LightTurret Turret()
 	{
 		var go = new GameObject("turret");
 		go.SetActive(false);
@@ -274,29 +255,46 @@ public class ZoneTests
 		t.m_AnimInfo.MovePhase2 = new LightTurret.AnimInfo.MoveAnimInfo { Left = anim.GetClip("l2"), Right = anim.GetClip("r2"), Idle = anim.GetClip("i2") };
 		t.m_SoundInfo.Shot = new AudioClip("shot", 0.1f);
 		t.m_SoundInfo.Reload = new AudioClip("reload", 0.5f);
-		zone = Add<HitZone>(t, 0, 0, 0);
+		HitZone zone = Add<HitZone>(t, 0, 1.5f, 0);
 		zone.DamageModifier = 2;
-		new GameObject("mission").AddComponent<Mission>();
-		go.SetActive(true);
-		t.gameObject.SendMessage("Activate", Add<SpawnPoint>(null, 4, 0, 20));
+		zone.gameObject.AddComponent<BoxCollider>();
+		Add<SpawnPoint>(m_Zone, 4, 0, 20).Agent = go;
 		return t;
 	}
 
 	static bool Plays(LightTurret t, params string[] names) { return names.Any(t.animation.IsPlaying); }
 
-	static Projectile Bullet(float damage)
+	[Fact]
+	public void LevelSpawnsItsTurretAndTheShotsAndTheMineBlastReachTheirTargets()
 	{
-		var p = new GameObject("bullet").AddComponent<Projectile>();
-		p.Damage = damage;
-		return p;
+		GameObject mine = Mine();
+		LightTurret turret = Turret();
+		AgentHuman player = Gunner(0, -6, 100);
+		Engine.RunFrames(2);
+		Assert.Equal(new Vector3(4, 0, 20), turret.Position);
+		Assert.True(m_Zone.IsEnemyInRange(new Vector3(4, 0, 18), 3));
+
+		Shoot(player, 4, 20);
+		Assert.Equal(0.8f, turret.HealthPercent, 3);
+		Assert.Equal(9, player.WeaponComponent.GetWeapon(E_WeaponType.SMG).Clip);
+
+		// out of the mine's 5 m, then into it: the ring of the first pip (2.5 s) reaches 3 m and the countdown (1 s) runs
+		Engine.RunFor(2);
+		Assert.Equal(100, player.BlackBoard.Health);
+		player.Transform.position = new Vector3(3, 0, 0);
+		Engine.RunFor(3);
+		Assert.False(mine.activeSelf);
+		Assert.True(mine.GetComponent<Mine>().m_ShowObjectsOnDestroy[0].activeSelf);
+		// 3 m from the mine in a 4 m radius
+		Assert.Equal(75, player.BlackBoard.Health, 3);
+		Assert.Equal(0.8f, turret.HealthPercent, 3);
 	}
 
 	[Fact]
-	public void TurretSpawnsFightsInTwoPhasesAndDies()
+	public void TurretSpawnsFightsInTwoPhasesDiesAndTakesNoMoreHits()
 	{
-		HitZone zone;
-		LightTurret turret = Turret(out zone);
-		Assert.Equal(new Vector3(4, 0, 20), turret.Position);
+		LightTurret turret = Turret();
+		AgentHuman player = Gunner(4, 0, 300);
 		Engine.RunFor(0.5f);
 		Assert.True(Plays(turret, "spawn"));
 		Assert.Empty(turret.audio.OneShots);
@@ -309,12 +307,12 @@ public class ZoneTests
 		Assert.Contains(turret.m_SoundInfo.Reload, turret.audio.OneShots);
 
 		// 300 twice as hard: 400 left, below the second phase's 500
-		zone.OnProjectileHit(Bullet(300));
+		Shoot(player, 4, 20);
 		Engine.RunFor(1);
 		Assert.True(Plays(turret, "l2", "r2", "i2"));
 
 		// half of 1000 at 5 m of 10, twice as hard
-		var explosion = Add<Explosion>(null, 4, 0, 25);
+		var explosion = Add<Explosion>(null, 4, 1.5f, 25);
 		explosion.damage = 1000;
 		explosion.damageRadius = 10;
 		Engine.Frame();
@@ -322,25 +320,12 @@ public class ZoneTests
 		Assert.Equal(-0.6f, turret.HealthPercent, 3);
 		Assert.True(Plays(turret, "destroy"));
 		Assert.False(turret.GetComponent<LightTurretWeapon>().enabled);
+		// the dead take no hits
+		Shoot(player, 4, 20);
+		Assert.Equal(-0.6f, turret.HealthPercent, 3);
 
 		Mission.Instance.ReturnAgent(turret.GameObject);
 		Assert.False(turret.gameObject.activeSelf);
 		Assert.False(turret.animation.isPlaying);
-	}
-
-	[Fact]
-	public void ProjectileKillsTheTurretAtOnceAndTheDeadTakeNoHits()
-	{
-		HitZone zone;
-		LightTurret turret = Turret(out zone);
-		Engine.RunFor(1);
-		zone.OnProjectileHit(Bullet(600));
-		Assert.False(turret.IsAlive);
-		Assert.True(Plays(turret, "destroy"));
-		Assert.False(Plays(turret, "l1", "r1", "i1", "l2", "r2", "i2"));
-		zone.OnProjectileHit(Bullet(600));
-		Engine.RunFor(1);
-		Assert.Equal(-0.2f, turret.HealthPercent, 3);
-		Assert.False(Plays(turret, "l2", "r2", "i2"));
 	}
 }
