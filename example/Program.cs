@@ -12,7 +12,7 @@ using UnityEngine;
 ///   moga pro|pocket|off   a Moga pad (Pro or Pocket) is connected or not
 ///   pref KEY VALUE    a saved value set (MissionsUnlocked0 3, Collectible1 1...); the menu reads it when it loads
 ///   menu              the menu level loaded again (as the game does when a level is left)
-/// After each command it prints what is shown; the log is printed as it comes.
+/// After each command it prints what is shown; the log is printed as it comes. The end of input quits, as Exit does.
 /// </summary>
 static class Program
 {
@@ -33,8 +33,8 @@ static class Program
 			else
 				Console.WriteLine("commands: tap NAME, key NAME, wait SECONDS, gamepad on|off, moga pro|pocket|off, pref KEY VALUE, menu");
 		}
-		if (Engine.QuitRequested)
-			Console.WriteLine("Application quit");
+		Application.Quit();
+		Console.WriteLine("Application quit");
 	}
 
 	static bool Run(string cmd, string arg)

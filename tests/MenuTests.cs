@@ -213,5 +213,7 @@ public class MenuTests
 		Assert.True(!CBWrapper.IsImpressionVisible && !Engine.QuitRequested);
 		MenuScene.Key("escape");
 		Assert.True(Engine.QuitRequested);
+		Engine.Reset(Application.persistentDataPath);
+		Assert.Equal(1, PlayerPrefs.GetInt("SocialLoginEnabled", 0));
 	}
 }

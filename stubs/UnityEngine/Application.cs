@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Application, Screen, SystemInfo and Handheld (not the engine's code): level
-// loading through Engine.Levels / Engine.LevelLoaded, quitting through Engine.QuitRequested, a screen and device the
-// host sets, and a movie player that only logs.
+// loading through Engine.Levels / Engine.LevelLoaded, quitting (player preferences written) through
+// Engine.QuitRequested, a screen and device the host sets, and a movie player that only logs.
 using System;
 using System.IO;
 
@@ -40,6 +40,7 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
+			PlayerPrefs.Save();
 			Engine.QuitRequested = true;
 		}
 	}

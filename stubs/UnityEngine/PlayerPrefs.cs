@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's PlayerPrefs (not the engine's code): int, float and string values by key, kept
-// in memory, written by Save to PlayerPrefs.json under Application.persistentDataPath and read back by
-// Engine.Reset (or on first use).
+// in memory, written by Save and by Application.Quit to PlayerPrefs.json under Application.persistentDataPath and
+// read back by Engine.Reset (or on first use).
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
