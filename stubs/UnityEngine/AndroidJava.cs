@@ -15,12 +15,6 @@ namespace UnityEngine
 		internal Type m_Type;
 		internal object m_Object;
 
-		// a new Java object: the bound type's constructor taking these arguments
-		public AndroidJavaObject(string className, params object[] args) : this(Bind(className))
-		{
-			m_Object = Activator.CreateInstance(m_Type, args);
-		}
-
 		internal AndroidJavaObject(Type type)
 		{
 			m_Type = type;
@@ -57,18 +51,6 @@ namespace UnityEngine
 			throw new Exception("java.lang.NoSuchFieldError: " + name);
 		}
 
-		void SetMember(string name, BindingFlags flags, object value)
-		{
-			object target = (flags & BindingFlags.Static) != 0 ? null : m_Object;
-			FieldInfo f = m_Type.GetField(name, flags);
-			if (f != null)
-				f.SetValue(target, value);
-			else if (m_Type.GetProperty(name, flags) != null)
-				m_Type.GetProperty(name, flags).SetValue(target, value);
-			else
-				throw new Exception("java.lang.NoSuchFieldError: " + name);
-		}
-
 		// a returned C# object comes back wrapped when an AndroidJavaObject is asked for
 		static ReturnType Wrap<ReturnType>(object v)
 		{
@@ -82,11 +64,8 @@ namespace UnityEngine
 		}
 
 		public void Call(string methodName, params object[] args) { Invoke(methodName, Flags, args); }
-		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Wrap<ReturnType>(Invoke(methodName, Flags, args)); }
-		public void CallStatic(string methodName, params object[] args) { Invoke(methodName, kAll | BindingFlags.Static, args); }
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Wrap<ReturnType>(Invoke(methodName, kAll | BindingFlags.Static, args)); }
 		public FieldType Get<FieldType>(string fieldName) { return Wrap<FieldType>(GetMember(fieldName, Flags)); }
-		public void Set<FieldType>(string fieldName, FieldType val) { SetMember(fieldName, Flags, val); }
 
 		public void Dispose()
 		{

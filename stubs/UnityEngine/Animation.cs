@@ -5,21 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode
-	{
-		Once = 1,
-		Loop = 2,
-		PingPong = 4,
-		Default = 0,
-		ClampForever = 8
-	}
-
-	public enum PlayMode
-	{
-		StopSameLayer = 0,
-		StopAll = 4
-	}
-
 	public enum QueueMode
 	{
 		CompleteOthers = 0,
@@ -29,7 +14,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length;
-		public WrapMode wrapMode;
 
 		public AnimationClip()
 		{
@@ -51,10 +35,7 @@ namespace UnityEngine
 		public string name;
 		public AnimationClip clip;
 		public float speed = 1f;
-		public float weight;
 		public int layer;
-		public WrapMode wrapMode;
-		public List<Transform> mixingTransforms = new List<Transform>();
 
 		public float length { get { return clip.length; } }
 
@@ -67,12 +48,6 @@ namespace UnityEngine
 				m_Time = value;
 				m_Start = Time.s_Time - (speed != 0f ? value / speed : 0f);
 			}
-		}
-
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
 		}
 
 		public bool enabled
@@ -90,19 +65,15 @@ namespace UnityEngine
 
 		internal bool Playing
 		{
-			get
-			{
-				WrapMode w = wrapMode != WrapMode.Default ? wrapMode : clip.wrapMode;
-				return m_Enabled && (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever || time < length);
-			}
+			get { return m_Enabled && time < length; }
 		}
 
 		// seconds of scaled time at which it ends
 		internal double End { get { return m_Start + (speed > 0f ? length / speed : 0f); } }
 
+		// the clips carry no curves, so a mask changes nothing
 		public void AddMixingTransform(Transform mix, bool recursive = true)
 		{
-			mixingTransforms.Add(mix);
 		}
 	}
 
@@ -112,7 +83,6 @@ namespace UnityEngine
 		AnimationClip m_Clip;
 
 		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 
 		// the default clip; it is one of the states too
 		public AnimationClip clip
@@ -146,7 +116,6 @@ namespace UnityEngine
 				m_States.Add(s);
 			}
 			s.clip = clip;
-			s.wrapMode = wrapMode;
 		}
 
 		public AnimationClip GetClip(string name)
@@ -166,27 +135,26 @@ namespace UnityEngine
 			return m_Clip != null && Play(m_Clip.name);
 		}
 
-		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];
 			if (s == null)
 				return false;
 			foreach (AnimationState o in m_States)
-				if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer))
+				if (o != s && o.layer == s.layer)
 					o.enabled = false;
 			s.enabled = true;
 			s.time = 0f;
-			s.weight = 1f;
 			return true;
 		}
 
-		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
+		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers)
 		{
-			return PlayQueued(animation, queue, mode);
+			return PlayQueued(animation, queue);
 		}
 
 		// CompleteOthers starts it when the playing states of its layer end
-		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
+		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers)
 		{
 			AnimationState s = this[animation];
 			if (s == null)
@@ -196,7 +164,7 @@ namespace UnityEngine
 				foreach (AnimationState o in m_States)
 					if (o != s && o.layer == s.layer && o.Playing && o.End > start)
 						start = o.End;
-			Play(animation, mode);
+			Play(animation);
 			s.m_Start = start;
 			return s;
 		}
@@ -211,19 +179,11 @@ namespace UnityEngine
 				s.enabled = true;
 				s.time = 0f;
 			}
-			s.weight = targetWeight;
 		}
 
 		public void Stop()
 		{
 			foreach (AnimationState s in m_States)
-				Stop(s);
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null)
 				Stop(s);
 		}
 
@@ -252,7 +212,6 @@ namespace UnityEngine
 			{
 				AddClip(s.clip, s.name);
 				this[s.name].layer = s.layer;
-				this[s.name].wrapMode = s.wrapMode;
 			}
 		}
 	}

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour (not the engine's code): parts of a
 // GameObject; behaviours can be enabled, MonoBehaviours run coroutines and Invoke calls (see Engine).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -23,23 +22,16 @@ namespace UnityEngine
 
 		public Animation animation { get { return m_GameObject.animation; } }
 		public AudioSource audio { get { return m_GameObject.audio; } }
-		public Collider collider { get { return m_GameObject.collider; } }
 
 		// after Engine cloned this component's fields
 		internal virtual void OnCloned()
 		{
 		}
 
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -71,35 +63,15 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			IEnumerator routine = Engine.CallMethod(this, methodName, value) as IEnumerator;
-			if (routine == null)
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			return Engine.StartCoroutine(this, routine, methodName);
-		}
-
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName, null); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, null, routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, null, routine == null ? null : routine.m_Routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 	}
 }

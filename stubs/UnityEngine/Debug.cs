@@ -15,13 +15,9 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(message + ""); }
-		public static void Log(object message, Object context) { Write(message + ""); }
 		public static void LogWarning(object message) { Write("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
-		public static void LogError(object message, Object context) { Write("Error: " + message); }
 		public static void LogException(Exception exception) { Write("Exception: " + exception); }
-		public static void LogException(Exception exception, Object context) { Write("Exception: " + exception); }
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true)
 		{

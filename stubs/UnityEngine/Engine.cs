@@ -11,7 +11,6 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		public static float FrameTime = 1f / 30f;
 		public static List<string> Levels = new List<string>();
 		public static Action<string> LevelLoaded;
 		public static bool QuitRequested;
@@ -23,6 +22,7 @@ namespace UnityEngine
 		static List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
 		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 		static int s_PendingLevel = -1;
+		const float kFrameTime = 1f / 30f;
 		const double kTimeEps = 1e-5;
 
 		class InvokeCall
@@ -80,7 +80,7 @@ namespace UnityEngine
 		{
 			// a load asked for between frames belongs to the end of the last one
 			LoadPendingLevel();
-			int fixedSteps = Time.Advance(FrameTime);
+			int fixedSteps = Time.Advance(kFrameTime);
 			List<Behaviour> live = new List<Behaviour>();
 			foreach (GameObject go in s_Objects.ToArray())
 				if (go.activeInHierarchy)
@@ -91,9 +91,9 @@ namespace UnityEngine
 				if (!b.m_Started && b.enabled && b.gameObject.activeInHierarchy && !b.m_Destroyed)
 				{
 					b.m_Started = true;
-					IEnumerator routine = CallMethod(b, "Start", null) as IEnumerator;
+					IEnumerator routine = CallMethod(b, "Start") as IEnumerator;
 					if (routine != null && b is MonoBehaviour)
-						StartCoroutine((MonoBehaviour)b, routine, null);
+						StartCoroutine((MonoBehaviour)b, routine);
 				}
 			for (int i = 0; i < fixedSteps; i++)
 				Send(live, "FixedUpdate");
@@ -111,7 +111,7 @@ namespace UnityEngine
 		{
 			foreach (Behaviour b in live)
 				if (b.m_Started && b.enabled && b.gameObject.activeInHierarchy && !b.m_Destroyed)
-					CallMethod(b, message, null);
+					CallMethod(b, message);
 		}
 
 		#region messages
@@ -147,12 +147,9 @@ namespace UnityEngine
 		}
 
 		// calls a parameterless method by name if the component has one; exceptions are logged, as the engine does
-		internal static object CallMethod(Component c, string name, object value)
+		internal static object CallMethod(Component c, string name)
 		{
-			MethodInfo m = value != null ? FindMethod(c.GetType(), name, 1) : null;
-			if (m != null)
-				return Call(m, c, new object[] { value });
-			m = FindMethod(c.GetType(), name, 0);
+			MethodInfo m = FindMethod(c.GetType(), name, 0);
 			return m != null ? Call(m, c, null) : null;
 		}
 
@@ -182,12 +179,12 @@ namespace UnityEngine
 			if (!c.m_Awoken)
 			{
 				c.m_Awoken = true;
-				CallMethod(c, "Awake", null);
+				CallMethod(c, "Awake");
 			}
 			if (c is Behaviour && ((Behaviour)c).enabled && !c.m_OnEnableCalled && !c.m_Destroyed && c.gameObject.activeInHierarchy)
 			{
 				c.m_OnEnableCalled = true;
-				CallMethod(c, "OnEnable", null);
+				CallMethod(c, "OnEnable");
 			}
 		}
 
@@ -195,11 +192,11 @@ namespace UnityEngine
 		internal static void Deactivate(Component c, bool objectDeactivated)
 		{
 			if (objectDeactivated && c is MonoBehaviour)
-				StopCoroutines((MonoBehaviour)c, null, null);
+				StopCoroutines((MonoBehaviour)c);
 			if (c.m_OnEnableCalled)
 			{
 				c.m_OnEnableCalled = false;
-				CallMethod(c, "OnDisable", null);
+				CallMethod(c, "OnDisable");
 			}
 		}
 
@@ -269,10 +266,10 @@ namespace UnityEngine
 		{
 			Deactivate(c, false);
 			if (c.m_Awoken && !(c is Transform))
-				CallMethod(c, "OnDestroy", null);
+				CallMethod(c, "OnDestroy");
 			if (c is MonoBehaviour)
 			{
-				StopCoroutines((MonoBehaviour)c, null, null);
+				StopCoroutines((MonoBehaviour)c);
 				CancelInvokes((MonoBehaviour)c, null);
 			}
 			c.m_Destroyed = true;
@@ -312,7 +309,7 @@ namespace UnityEngine
 
 		#region coroutines
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (!owner.gameObject.activeInHierarchy)
 			{
@@ -322,7 +319,6 @@ namespace UnityEngine
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
 			co.m_Routine = routine;
-			co.m_MethodName = methodName;
 			s_Coroutines.Add(co);
 			Step(co);
 			return co;
@@ -377,11 +373,11 @@ namespace UnityEngine
 			}
 		}
 
-		// stops the owner's coroutines: all, those started by that method name, or the one running that routine
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
+		// stops all the owner's coroutines
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_Coroutines.ToArray())
-				if (co.m_Owner == (object)owner && (methodName == null || co.m_MethodName == methodName) && (routine == null || co.m_Routine == routine))
+				if (co.m_Owner == (object)owner)
 				{
 					co.m_Done = true;
 					s_Coroutines.Remove(co);
@@ -409,7 +405,7 @@ namespace UnityEngine
 
 		internal static bool IsInvoking(MonoBehaviour owner, string method)
 		{
-			return s_Invokes.Exists(c => c.Owner == (object)owner && (method == null || c.Method == method));
+			return s_Invokes.Exists(c => c.Owner == (object)owner && c.Method == method);
 		}
 
 		// due calls run once a frame at most; they go on while the object is inactive, as in the engine
@@ -435,7 +431,7 @@ namespace UnityEngine
 
 		#region instantiate
 
-		internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+		internal static Object Clone(Object original)
 		{
 			if (!original)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -450,8 +446,8 @@ namespace UnityEngine
 			List<KeyValuePair<GameObject, bool>> made = new List<KeyValuePair<GameObject, bool>>();
 			GameObject root = CloneTree(srcGo, map, made);
 			root.name = srcGo.name + "(Clone)";
-			root.transform.localPosition = place ? position : srcGo.transform.position;
-			root.transform.localRotation = place ? rotation : srcGo.transform.rotation;
+			root.transform.localPosition = srcGo.transform.position;
+			root.transform.localRotation = srcGo.transform.rotation;
 			foreach (KeyValuePair<object, object> pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform))
 				{
@@ -470,7 +466,6 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name);
 			dst.m_ActiveSelf = false;
-			dst.tag = src.tag;
 			dst.layer = src.layer;
 			map[src] = dst;
 			map[src.transform] = dst.transform;

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's GameObject (not the engine's code): a named, taggable object holding components,
-// with its own active state and the one it has through its parents.
+// Stand-in for the Unity engine's GameObject (not the engine's code): a named object holding components, with its
+// own active state and the one it has through its parents.
 using System;
 using System.Collections.Generic;
 
@@ -18,12 +18,7 @@ namespace UnityEngine
 		internal bool m_DontDestroyOnLoad;
 		Transform m_Transform;
 
-		public string tag = "Untagged";
 		public int layer;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{
@@ -42,7 +37,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_Transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_ActiveSelf; } }
 
 		public bool activeInHierarchy
@@ -63,7 +57,6 @@ namespace UnityEngine
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public T AddComponent<T>() where T : Component
 		{
@@ -78,14 +71,6 @@ namespace UnityEngine
 			if (activeInHierarchy)
 				Engine.Activate(c);
 			return c;
-		}
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in m_Components)
-				if (type.IsInstanceOfType(c))
-					return c;
-			return null;
 		}
 
 		public T GetComponent<T>()
@@ -113,12 +98,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : default(T);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return GetComponentsInChildren<T>(false);
@@ -141,17 +120,6 @@ namespace UnityEngine
 					list.Add((T)(object)c);
 			foreach (Transform child in go.m_Transform.m_Children)
 				CollectInChildren(child.gameObject, includeInactive, list);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null && t.gameObject.activeInHierarchy)
-					return c;
-			}
-			return default(T);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)

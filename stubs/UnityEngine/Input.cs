@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Input, AndroidInput, Touch and KeyCode (not the engine's code): the host feeds
-// keys, buttons, axes and touches (PressKey, SetKey, SetAxis, AddTouch, SetSecondaryTouches...), which the code
+// keys, buttons, axes and touches (PressKey, SetAxis, AddTouch, SetSecondaryTouches...), which the code
 // reads by Unity's key names ("escape", "joystick button 0") or by KeyCode.
 using System;
 using System.Collections.Generic;
@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public float deltaTime;
 		public TouchPhase phase;
 	}
 
@@ -93,16 +92,6 @@ namespace UnityEngine
 			s_ReleaseNext.Add(n);
 		}
 
-		public static void SetKey(string nameOrKeyCode, bool held)
-		{
-			string n = Name(nameOrKeyCode);
-			if (held && s_Held.Add(n))
-				s_Down.Add(n);
-			else if (!held && s_Held.Remove(n))
-				s_Up.Add(n);
-			s_ReleaseNext.Remove(n);
-		}
-
 		public static void SetAxis(string axis, float value) { s_Axes[axis] = value; }
 		public static void AddTouch(Touch t) { s_Touches.Add(t); }
 		public static void SetJoystickNames(params string[] names) { s_JoystickNames = names; }
@@ -134,10 +123,8 @@ namespace UnityEngine
 
 		#endregion
 
-		public static bool GetKey(string name) { return s_Held.Contains(name); }
 		public static bool GetKeyDown(string name) { return s_Down.Contains(name); }
 		public static bool GetKeyUp(string name) { return s_Up.Contains(name); }
-		public static bool GetKey(KeyCode key) { return s_Held.Contains(KeyName(key)); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(KeyName(key)); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(KeyName(key)); }
 		public static float GetAxis(string axisName)

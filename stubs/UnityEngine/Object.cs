@@ -87,12 +87,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return Engine.Clone(original, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Engine.Clone(original, true, position, rotation);
+			return Engine.Clone(original);
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -16,14 +16,12 @@ namespace UnityEngine
 			m_Direction = direction.normalized;
 		}
 
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+		public Vector3 origin { get { return m_Origin; } }
+		public Vector3 direction { get { return m_Direction; } }
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
@@ -78,12 +76,8 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		bool m_Enabled = true;
-
 		public bool isTrigger;
 		public Vector3 center;
-
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
 		internal virtual Vector3 LocalSize { get { return Vector3.one; } }
 
@@ -110,50 +104,31 @@ namespace UnityEngine
 		internal override Vector3 LocalSize { get { return size; } }
 	}
 
-	public enum CollisionFlags
-	{
-		None = 0,
-		Sides = 1,
-		Above = 2,
-		Below = 4
-	}
-
-	// moves over open ground: nothing blocks it and it stands on the ground
 	public class CharacterController : Collider
 	{
 		public float radius = 0.5f;
 		public float height = 2f;
 
-		public Vector3 velocity { get; private set; }
-
 		internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f); } }
-
-		public CollisionFlags Move(Vector3 motion)
-		{
-			transform.position += motion;
-			velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-			return CollisionFlags.None;
-		}
 	}
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~4;
 
-		// enabled colliders of active objects that the ray enters within distance (not from inside), unsorted
+		// colliders of active objects that the ray enters within distance (not from inside), unsorted
 		public static RaycastHit[] RaycastAll(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			{
-				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+				if ((layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
 				Bounds b = c.bounds;
 				float d;
 				if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > distance)
 					continue;
 				RaycastHit hit = new RaycastHit();
-				hit.point = ray.GetPoint(d);
 				hit.distance = d;
 				hit.collider = c;
 				hits.Add(hit);

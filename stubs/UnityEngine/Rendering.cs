@@ -1,8 +1,7 @@
 // Stand-in for the Unity engine's Color, Material, Renderer, MeshRenderer, Texture, RenderTexture and
-// Graphics (not the engine's code): nothing is drawn; materials hold their properties and Graphics.Blit copies
+// Graphics (not the engine's code): nothing is drawn; materials keep no properties and Graphics.Blit copies
 // one render texture's content into another.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -30,10 +29,7 @@ namespace UnityEngine
 		public static Color blue { get { return new Color(0, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.921568632f, 0.0156862754f); } }
 
-		public static Color operator *(Color c, float f) { return new Color(c.r * f, c.g * f, c.b * f, c.a * f); }
-		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
-		public static bool operator !=(Color x, Color y) { return !(x == y); }
-		public override bool Equals(object o) { return o is Color && this == (Color)o; }
+		public override bool Equals(object o) { return o is Color && r.Equals(((Color)o).r) && g.Equals(((Color)o).g) && b.Equals(((Color)o).b) && a.Equals(((Color)o).a); }
 		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
 	}
 
@@ -75,8 +71,6 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		Dictionary<string, object> m_Values = new Dictionary<string, object>();
-
 		public Material(string contents)
 		{
 		}
@@ -84,22 +78,10 @@ namespace UnityEngine
 		public Material(Material source)
 		{
 			name = source.name;
-			m_Values = new Dictionary<string, object>(source.m_Values);
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
-		public void SetColor(string propertyName, Color color) { m_Values[propertyName] = color; }
-		public Color GetColor(string propertyName) { return Get<Color>(propertyName); }
-		public void SetFloat(string propertyName, float value) { m_Values[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get<float>(propertyName); }
-		public void SetVector(string propertyName, Vector4 vector) { m_Values[propertyName] = vector; }
-
-		T Get<T>(string propertyName)
-		{
-			object v;
-			return m_Values.TryGetValue(propertyName, out v) && v is T ? (T)v : default(T);
-		}
+		public void SetFloat(string propertyName, float value) { }
+		public void SetVector(string propertyName, Vector4 vector) { }
 
 		internal override Object CloneAsset()
 		{
@@ -109,21 +91,8 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		bool m_Enabled = true;
 		Material m_Material;
 		bool m_Instanced;
-
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-
-		public Material sharedMaterial
-		{
-			get { return m_Material; }
-			set
-			{
-				m_Material = value;
-				m_Instanced = false;
-			}
-		}
 
 		// this renderer's own copy of its material, made on first use
 		public Material material
@@ -136,11 +105,6 @@ namespace UnityEngine
 					m_Instanced = true;
 				}
 				return m_Material;
-			}
-			set
-			{
-				m_Material = value;
-				m_Instanced = true;
 			}
 		}
 

@@ -76,7 +76,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
-		internal string m_MethodName;
 		internal object m_Wait;
 		internal double m_WaitUntil;
 		internal int m_StepFrame;
