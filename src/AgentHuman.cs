@@ -65,6 +65,16 @@ public class AgentHuman : Agent, IHitZoneOwner
 	}
 
 	/// <summary>
+	/// Handed by its spawn point: the agent stands there, turned as it is, with full health
+	/// </summary>
+	void Activate(SpawnPoint spawn)
+	{
+		Transform.position = spawn.Transform.position;
+		Transform.rotation = spawn.Transform.rotation;
+		BlackBoard.Health = BlackBoard.MaxHealth;
+	}
+
+	/// <summary>
 	/// The agent learns the fact after the delay; it holds for lifetime seconds. A compromised cover is the one it is in.
 	/// </summary>
 	public void AddFactToMemory(E_EventTypes type, AgentHuman causer, float lifetime, float delay)

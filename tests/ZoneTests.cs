@@ -270,7 +270,17 @@ public class ZoneTests
 		GameObject mine = Mine();
 		LightTurret turret = Turret();
 		AgentHuman player = Gunner(0, -6, 100);
+		AgentHuman enemy = Human(0, -50, false);
+		enemy.BlackBoard.Health = 10;
+		enemy.gameObject.SetActive(false);
+		SpawnPoint spawn = Add<SpawnPoint>(m_Zone, 3, 0, 14);
+		spawn.Transform.rotation = Quaternion.Euler(0, 180, 0);
+		spawn.Agent = enemy.gameObject;
 		Engine.RunFrames(2);
+		Assert.Equal(new Vector3(3, 0, 14), enemy.Position);
+		Assert.Equal(180, enemy.Transform.eulerAngles.y, 3);
+		Assert.Equal(1, enemy.HealthPercent);
+		Assert.Contains(enemy, m_Zone.Enemies);
 		Assert.Equal(new Vector3(4, 0, 20), turret.Position);
 		Assert.True(m_Zone.IsEnemyInRange(new Vector3(4, 0, 18), 3));
 
