@@ -333,14 +333,14 @@ public class Achievements_Google : Achievements.IServiceImplementation
 		}
 		while (waiting);
 
-		if (!result)
+		if (!result || m_Data == null)
 		{
 			m_SyncInProgress = false;
 			yield break;
 		}
 
 		// Sync progress with the server
-		for (int ii = 0; ii < m_Data.Length; ++ii)
+		for (int ii = 0; m_Data != null && ii < m_Data.Length; ++ii)
 		{
 			// Uploads only when local progress is ahead of the server and no request is
 			// outstanding. Requested differs from validated while a call is in flight.

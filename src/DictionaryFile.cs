@@ -33,7 +33,7 @@ public class DictionaryFile
 
     void Add(string key, object val)
     {
-        dict.Add(key, val);
+        dict[key] = val;
     }
 
     public int GetInt(string key, int defVal)

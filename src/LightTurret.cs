@@ -72,7 +72,7 @@ public class LightTurret : Agent, IHitZoneOwner {
 
 		// Reload sits on layer 1 and is masked to the head, so it plays over the sway animations
 		// on layer 0 without taking the body.
-		if(m_Animations[m_AnimInfo.Reload.name] != null) {
+		if(m_AnimInfo.Reload != null && m_Animations[m_AnimInfo.Reload.name] != null) {
 			m_Animations[m_AnimInfo.Reload.name].layer = 1;
 			var t = transform.Find("mover/body/head");
 			m_Animations[m_AnimInfo.Reload.name].AddMixingTransform(t);
@@ -80,7 +80,7 @@ public class LightTurret : Agent, IHitZoneOwner {
 
 		// Destroy uses layer 2, above reload, and is masked to the body so the death sequence
 		// overrides everything below it.
-		if(m_Animations[m_AnimInfo.Destroy.name] != null) {
+		if(m_AnimInfo.Destroy != null && m_Animations[m_AnimInfo.Destroy.name] != null) {
 			m_Animations[m_AnimInfo.Destroy.name].layer = 2;
 			var t = transform.Find("mover/body");
 			m_Animations[m_AnimInfo.Destroy.name].AddMixingTransform(t);

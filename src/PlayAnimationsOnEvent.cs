@@ -45,6 +45,8 @@ public class PlayAnimationsOnEvent : MonoBehaviour
 				return;
 		}
 		
+		// A match before the clips end stops the earlier runs' leave moves, so the restart is not cut short.
+		StopAllCoroutines();
 		foreach(Actor a in Actors)
 		{
 			// Actors without a start transform or an animated object are skipped.
@@ -59,7 +61,7 @@ public class PlayAnimationsOnEvent : MonoBehaviour
 				a.AnimatedGameObject.animation.AddClip(a.Animation, a.Animation.name);
 				a.AnimatedGameObject.animation.Play(a.Animation.name);
 				// With a 2.5 s clip, the object snaps to LeaveTransform 2.5 s after playback
-				// starts. Each matching event change restarts this.
+				// starts. Each matching event change restarts this, after stopping the earlier wait.
 				if(a.LeaveTransform)
 					StartCoroutine(SetOnTransform(a.Animation.length, a));
 			}

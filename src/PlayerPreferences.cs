@@ -103,10 +103,10 @@ public static class PlayerPreferences
 
     public static bool HasKey(string key)
     {
-        // With an online store, only it is asked, and local PlayerPrefs are not checked.
+        // With an online store, a key only in the local PlayerPrefs counts too, as the getters fall back to it.
         if (_playerPrefs != null)
         {
-            return _playerPrefs.HasKey(key);
+            return _playerPrefs.HasKey(key) || PlayerPrefs.HasKey(key);
         }
 
         return PlayerPrefs.HasKey(key);

@@ -78,7 +78,7 @@ using System.Linq;
       _temp = _head;
       while (_temp != null)
       {
-        queue += _temp.Value.ToString() + (_temp.Next != null ? ", " : string.Empty);
+        queue += _temp.Value + (_temp.Next != null ? ", " : string.Empty);
         _temp = _temp.Next;
       }
 

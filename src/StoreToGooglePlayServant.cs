@@ -27,11 +27,13 @@ internal static class StoreToGooglePlayServant
         // Reaches the plugin's Java GameHelper through JNI to change its error dialogs.
         using (var pluginClass = new AndroidJavaClass("com.prime31.PlayGameServicesPlugin"))
         {
-            var instance = pluginClass.CallStatic<AndroidJavaObject>("instance");
-            var pluginGameHelperObject = new AndroidJavaClass("com.prime31.GameHelper");
+            using (var instance = pluginClass.CallStatic<AndroidJavaObject>("instance"))
+            using (var pluginGameHelperObject = new AndroidJavaClass("com.prime31.GameHelper"))
             // Call setShowErrorDialogs
-            AndroidJavaObject gameHelper = instance.Get<AndroidJavaObject>("helper");
-            gameHelper.Call("setShowErrorDialogs", show);
+            using (AndroidJavaObject gameHelper = instance.Get<AndroidJavaObject>("helper"))
+            {
+                gameHelper.Call("setShowErrorDialogs", show);
+            }
         }
     }
 
@@ -39,11 +41,13 @@ internal static class StoreToGooglePlayServant
     {
         using (var pluginClass = new AndroidJavaClass("com.prime31.PlayGameServicesPlugin"))
         {
-            var instance = pluginClass.CallStatic<AndroidJavaObject>("instance");
-            var pluginGameHelperObject = new AndroidJavaClass("com.prime31.GameHelper");
+            using (var instance = pluginClass.CallStatic<AndroidJavaObject>("instance"))
+            using (var pluginGameHelperObject = new AndroidJavaClass("com.prime31.GameHelper"))
             // Call reconnectClient
-            AndroidJavaObject gameHelper = instance.Get<AndroidJavaObject>("helper");
-            gameHelper.Call("reconnectClient");
+            using (AndroidJavaObject gameHelper = instance.Get<AndroidJavaObject>("helper"))
+            {
+                gameHelper.Call("reconnectClient");
+            }
         }
     }
 
@@ -52,8 +56,11 @@ internal static class StoreToGooglePlayServant
 
         using (var pluginClass = new AndroidJavaClass("com.prime31.PlayGameServicesPlugin"))
         {
-            // Calls init on a new Java class wrapper.
-            pluginClass.Call("init");
+            // Calls init on the plugin instance.
+            using (var instance = pluginClass.CallStatic<AndroidJavaObject>("instance"))
+            {
+                instance.Call("init");
+            }
         }
     }
 }

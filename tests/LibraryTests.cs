@@ -54,6 +54,17 @@ public class LibraryTests
 	}
 
 	[Fact]
+	public void PluginCallsReachThePluginInstanceAndItsHelper()
+	{
+		PlayGameServices.Reset();
+		StoreToGooglePlayServant.setShowErrorDialogs(false);
+		using (var plugin = new AndroidJavaClass("com.prime31.PlayGameServicesPlugin"))
+			Assert.False(plugin.CallStatic<AndroidJavaObject>("instance").Get<AndroidJavaObject>("helper").Get<bool>("showErrorDialogs"));
+		StoreToGooglePlayServant.restartPlayGameServices();
+		Assert.True(PlayGameServices.isSignedIn());
+	}
+
+	[Fact]
 	public void AllGameKeysListEverySavedKeyAndSaveSlot()
 	{
 		var keys = AllGameKeys.Get().ToList();

@@ -41,9 +41,9 @@ public class StorageTests
 		PlayerPrefs.SetString("OptionsLanguage", "de");
 		Assert.Equal("en", PlayerPreferences.GetString("OptionsLanguage"));
 		Assert.Equal(0.5f, PlayerPreferences.GetFloat("OptionsMusicVolume"));
-		// the cloud value is the default: the local one is taken; HasKey asks only the cloud store
+		// the cloud value is the default: the local one is taken, and HasKey finds it too
 		Assert.Equal(3, PlayerPreferences.GetInt("MissionsUnlocked0"));
-		Assert.False(PlayerPreferences.HasKey("MissionsUnlocked0"));
+		Assert.True(PlayerPreferences.HasKey("MissionsUnlocked0"));
 		Assert.True(PlayerPreferences.HasKey("OptionsLanguage"));
 	}
 
@@ -63,9 +63,9 @@ public class StorageTests
 		Assert.True(Achievements.IsUserLogged());
 		Assert.False(PlayerPreferences.IsStoredLocally());
 		foreach (string key in new[] { "OptionsSensitivity", "MissionsUnlocked0", "OptionsLanguage" })
-			Assert.True(PlayerPreferences.HasKey(key), key);
+			Assert.Contains("\"" + key + "\"", PlayerPrefs.GetString(Key));
 		foreach (string key in new[] { "EOD", "GamepadName0", "NotAGameKey" })
-			Assert.False(PlayerPreferences.HasKey(key), key);
+			Assert.DoesNotContain("\"" + key + "\"", PlayerPrefs.GetString(Key));
 	}
 
 	[Fact]
@@ -135,6 +135,7 @@ public class StorageTests
 				SocialLogin();
 			DictionaryFile save = new DictionaryFile();
 			save.SetString("s", "x");
+			save.SetInt("i", 2);
 			save.SetInt("i", 3);
 			save.SetFloat("f", 0.25f);
 			save.Save(files[i]);

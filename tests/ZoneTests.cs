@@ -236,7 +236,7 @@ public class ZoneTests
 	}
 
 	// an inactive turret that the zone's spawn point places at (4, 0, 20), its hit zone 1.5 m up, twice as hard
-	LightTurret Turret()
+	LightTurret Turret(float x = 4)
 	{
 		var go = new GameObject("turret");
 		go.SetActive(false);
@@ -258,7 +258,7 @@ public class ZoneTests
 		HitZone zone = Add<HitZone>(t, 0, 1.5f, 0);
 		zone.DamageModifier = 2;
 		zone.gameObject.AddComponent<BoxCollider>();
-		Add<SpawnPoint>(m_Zone, 4, 0, 20).Agent = go;
+		Add<SpawnPoint>(m_Zone, x, 0, 20).Agent = go;
 		return t;
 	}
 
@@ -304,9 +304,13 @@ public class ZoneTests
 	public void TurretSpawnsFightsInTwoPhasesDiesAndTakesNoMoreHits()
 	{
 		LightTurret turret = Turret();
+		// one left without its reload and destroy clips spawns all the same
+		LightTurret bare = Turret(-20);
+		bare.m_AnimInfo.Reload = bare.m_AnimInfo.Destroy = null;
 		AgentHuman player = Gunner(4, 0, 300);
 		Engine.RunFor(0.5f);
-		Assert.True(Plays(turret, "spawn"));
+		Assert.True(Plays(turret, "spawn") && Plays(bare, "spawn"));
+		Assert.DoesNotContain(Engine.Log, line => line.StartsWith("Exception"));
 		Assert.Empty(turret.audio.OneShots);
 
 		// firing from 0.7 s, a clip of 5 in 0.4 s, then the reload

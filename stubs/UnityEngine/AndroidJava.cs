@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's AndroidJavaObject and AndroidJavaClass (not the engine's code): there is no Java
-// VM; a Java class name is bound to a C# type with AndroidJavaClass.Register, and calls reach that type's static
-// (class) or instance (object) methods, fields and properties by name through reflection.
+// VM; a Java class name is bound to a C# type with AndroidJavaClass.Register, and calls reach that type's methods,
+// fields and properties by name through reflection: CallStatic the static ones, Call and Get an object's own.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -28,11 +28,10 @@ namespace UnityEngine
 			return t;
 		}
 
-		// the static members for a class, the instance members for an object
-		BindingFlags Flags { get { return kAll | (m_Object == null ? BindingFlags.Static : BindingFlags.Instance); } }
-
 		object Invoke(string methodName, BindingFlags flags, object[] args)
 		{
+			if ((flags & BindingFlags.Instance) != 0 && m_Object == null)
+				throw new Exception("java.lang.NoSuchMethodError: " + methodName + " is not a method of the class object");
 			foreach (MethodInfo m in m_Type.GetMethods(flags))
 				if (m.Name == methodName && m.GetParameters().Length == args.Length)
 					return m.Invoke((flags & BindingFlags.Static) != 0 ? null : m_Object, BindingFlags.DoNotWrapExceptions, null, args, null);
@@ -63,9 +62,9 @@ namespace UnityEngine
 			return v == null ? default(ReturnType) : (ReturnType)v;
 		}
 
-		public void Call(string methodName, params object[] args) { Invoke(methodName, Flags, args); }
+		public void Call(string methodName, params object[] args) { Invoke(methodName, kAll | BindingFlags.Instance, args); }
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Wrap<ReturnType>(Invoke(methodName, kAll | BindingFlags.Static, args)); }
-		public FieldType Get<FieldType>(string fieldName) { return Wrap<FieldType>(GetMember(fieldName, Flags)); }
+		public FieldType Get<FieldType>(string fieldName) { return Wrap<FieldType>(GetMember(fieldName, kAll | BindingFlags.Instance)); }
 
 		public void Dispose()
 		{
