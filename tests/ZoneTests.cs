@@ -235,7 +235,7 @@ public class ZoneTests
 		Assert.True(countdown.isPlaying);
 	}
 
-	// an inactive turret that the zone's spawn point places at (4, 0, 20), its hit zone 1.5 m up, twice as hard
+	// an inactive turret that the zone's spawn point places at (x, 0, 20), its hit zone 1.5 m up, twice as hard
 	LightTurret Turret(float x = 4)
 	{
 		var go = new GameObject("turret");

@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games plugin's Java side (not the plugin's code): the classes
-// "com.prime31.PlayGameServicesPlugin" (static instance(), init(), field helper) and "com.prime31.GameHelper"
+// "com.prime31.PlayGameServicesPlugin" (static instance(); init() and field helper on the instance) and "com.prime31.GameHelper"
 // (setShowErrorDialogs, reconnectClient), bound to these C# types through AndroidJavaClass.Register when the
 // stand-in assembly loads. init and reconnectClient sign the user in.
 using System.Runtime.CompilerServices;
