@@ -87,3 +87,10 @@ using System.Linq;
       return queue;
     }
   }
+
+  public class Queue
+  {
+    public Queue()
+    {
+    }
+  }

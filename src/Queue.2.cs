@@ -1,8 +1,0 @@
-using System.Collections.Generic;
-
-public class Queue
-{
-	public Queue()
-	{
-	}
-}
