@@ -235,10 +235,9 @@ public class GameZoneBaze : MonoBehaviour
     public Cover GetCoverForPlayer(Vector3 pos, Vector3 coverdir, float distance)
     {
         Cover cover;
-        int i = 0;
         // This returns the first cover in array order that passes every check, not the closest
         // one.
-        for (; i < Covers.Length; ++i)
+        for (int i = 0; i < Covers.Length; ++i)
         {
             cover = Covers[i];
 

@@ -134,8 +134,7 @@ public class LightTurret : Agent, IHitZoneOwner {
 	}
 
 	public bool IsReloading() {
-		const bool isPlaying = true;
-		return m_AnimInfo.Reload != null && m_Animations.IsPlaying(m_AnimInfo.Reload.name) == isPlaying;
+		return m_AnimInfo.Reload != null && m_Animations.IsPlaying(m_AnimInfo.Reload.name);
 	}
 
 	public void PlayShotSound() {

@@ -35,8 +35,6 @@ public class MissionFail : MonoBehaviour
 		
 		// The numeric value is passed through unchanged, so each E_Messages value must match the
 		// GuiHUD.E_HudMessageType value with the same meaning.
-		int tmpMessageType = (int)messageType;
-
-		Mission.Instance.EndOfMissionFail((GuiHUD.E_HudMessageType)tmpMessageType);
+		Mission.Instance.EndOfMissionFail((GuiHUD.E_HudMessageType)messageType);
 	}
 }
