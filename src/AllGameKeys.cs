@@ -112,8 +112,8 @@ public static class AllGameKeys
 
     private static void AddAchivments(IList<string> agk)
     {
-        // Covers achievement indices 0 to 16; more achievements need this bound raised.
-        for (int i = 0; i < 17; i++)
+        // One key per achievement index, 0 to NUM_ACHS - 1.
+        for (int i = 0; i < Achievements.NUM_ACHS; i++)
         {
             agk.Add("GCAchievement" + i);
         }
@@ -123,7 +123,7 @@ public static class AllGameKeys
     {
         agk.Add("ConfigLastSaveSlot");
         // Ten rows of four gamepad keys each, indices 0 to 9.
-        for (int i = 0, j = 10; i < j; i++)
+        for (int i = 0; i < 10; i++)
         {
             agk.Add("GamepadName" + i);
             agk.Add("GamepadKeys" + i);

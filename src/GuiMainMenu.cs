@@ -143,7 +143,7 @@ public class GuiMainMenu : MonoBehaviour
     private static string s_MogaPocketName          = "MogaPocket";
     
     // Buttons references
-    private static GUIBase_Button[][] m_LevelsButtons = new GUIBase_Button[2][]; 
+    private static GUIBase_Button[][] m_LevelsButtons = new GUIBase_Button[dlcCnt][]; 
     private static GUIBase_Button m_ResumePlayButton = null;
     private static GUIBase_Button m_PlayNewButton = null;
     private static GUIBase_Button m_PlayLevelButton = null;
@@ -1496,8 +1496,8 @@ public class GuiMainMenu : MonoBehaviour
             }
         }
         else if(menu == E_MenuState.E_MS_PLAY_LEV || menu == E_MenuState.E_MS_PLAY_LEV_DLC) {
-            int m_UnlockedMission = Game.Instance.GetUnlockedMission(m_Dlc);
-            if(m_UnlockedMission > 0) {
+            int unlockedMission = Game.Instance.GetUnlockedMission(m_Dlc);
+            if(unlockedMission > 0) {
                 return 0;
             }
             else {
